@@ -32,12 +32,12 @@ namespace TeltaNix.Bridge
             if (adsManager != null) adsManager.Initialize();
         }
 
-        public void ShowBannerAd(AdsResponse response)
+        public void ShowBannerAd(AdsResponse response = null)
         {
             if (adsManager != null) adsManager.ShowBannerAd(response);
         }
 
-        public void HideBannerAd(AdsResponse response)
+        public void HideBannerAd(AdsResponse response = null)
         {
             if (adsManager != null) adsManager.HideBannerAd(response);
         }

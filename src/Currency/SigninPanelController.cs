@@ -205,7 +205,7 @@ namespace TeltaNix.Currency
 
         public void OnWindowResponse(int windowId, ResponseCode response)
         {
-            if (response == ResponseCode.OK)
+            if (response == ResponseCode.Confirm)
             {
                 if (GameServicesManager.instance != null)
                 {

@@ -121,6 +121,11 @@ namespace TeltaNix.Manager
 
         public void OnLeavePanel()
         {
+            if (PlayerPrefsManager.instance != null)
+            {
+                PlayerPrefsManager.instance.SetInt(characterSelected, CharacterLibrary.instance.currentIndex);
+            }
+
             // Every time the panel is left, 100 coins are granted.
             CurrencyManager.instance.Earn(100, true, 15);
         }

@@ -1,0 +1,9 @@
+namespace TeltaNix.Bridge
+{
+    /// <summary>
+    /// Handed to the ad provider with each request.
+    /// </summary>
+    public interface AdsResponse
+    {
+    }
+}

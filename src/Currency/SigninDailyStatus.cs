@@ -1,0 +1,9 @@
+namespace TeltaNix.Currency
+{
+    public enum SigninDailyStatus
+    {
+        CLAIMED,
+        ACTIVE,
+        DEACTIVE
+    }
+}

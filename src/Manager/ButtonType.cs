@@ -1,0 +1,12 @@
+namespace TeltaNix.Manager
+{
+   /// <summary>
+   /// State of a list button.
+   /// </summary>
+   public enum ButtonType
+   {
+      Done,
+      Doing,
+      Lock
+   }
+}

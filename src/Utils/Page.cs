@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace TeltaNix.Utils
+{
+    /// <summary>
+    /// A panel of the menu that the flow shows and hides.
+    /// </summary>
+    public class Page : MonoBehaviour
+    {
+    }
+}
