@@ -246,6 +246,8 @@ namespace TeltaNix.Tests
             PlayerPrefs.SetString("ANIMALS", "111");
             Start();
             Run("click Start", "wait 1", "click Animals");
+            StoreManager.instance.Buy("UNLISTED");
+            Assert.DoesNotContain("Mask", Run("screen"));
             StoreManager.instance.Restore(CategoryLibrary.instance);
             Assert.Contains("Mask \"Restoring...\" (disabled)", Run("screen"));
             StoreManager.instance.OnTransactionUpdated("garbage");
