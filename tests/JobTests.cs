@@ -57,6 +57,11 @@ namespace TeltaNix.Tests
             Assert.Contains("Stage \"4\" (disabled)\n        Paid", screen);
             Assert.Contains("Stage \"8\" (disabled)", screen);
             Assert.DoesNotContain("Stage \"9\"", screen);
+
+            Category animals = CategoryLibrary.instance.current;
+            animals.UpdateProgress(0);
+            FlowManager.instance.sliderManager.content.GetComponentsInChildren<ListButton>()[1].Initialize(animals, 1);
+            Assert.Contains("Stage \"2\"\n        Doing", Run("screen"));
             Assert.Contains("Category \"Animals\"", Run("click ListBack", "screen"));
         }
 
@@ -144,6 +149,12 @@ namespace TeltaNix.Tests
             screen = Run("click Leaderboard", "screen");
             Assert.Contains("Day1\n      Title \"Day 1\"\n      Award \"10\"\n      Claimed", screen);
             Assert.Contains("SigninClaim \"Claim\" (disabled)", screen);
+
+            PlayerPrefs.DeleteAll();
+            Start();
+            Notifier.Notify = null;
+            Assert.DoesNotContain("\n  Signin\n", Run("click Leaderboard", "click SigninClaim", "wait 2", "screen"));
+            Assert.Equal(10, CurrencyManager.instance.balance);
         }
 
         [Fact]

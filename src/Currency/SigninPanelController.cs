@@ -113,7 +113,10 @@ namespace TeltaNix.Currency
             {
                 CurrencyManager.instance.Earn(dailyControllers[signinCurrent].award, true, 15);
             }
-            Notifier.Notify.Invoke(false);
+            if (Notifier.Notify != null)
+            {
+                Notifier.Notify.Invoke(false);
+            }
             StartCoroutine(ClaimCoroutine());
         }
 

@@ -88,6 +88,7 @@ namespace TeltaNix.Manager
             WWW www = new WWW(filePath);
             yield return www;
             fileData = www.text;
+            www.Dispose();
          }
 
          else if (File.Exists(filePath))

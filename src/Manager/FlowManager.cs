@@ -297,9 +297,8 @@ namespace TeltaNix.Manager
             animator.SetTrigger(LEAVE_TRIGGER);
             // The fixed 0.6 second wait is meant to cover the leave animation.
             yield return new WaitForSeconds(0.6f);
-            // Without an animator the main panel is never hidden.
-            mainPanel.SetActive(false);
          }
+         mainPanel.SetActive(false);
       }
       
       /// <summary>

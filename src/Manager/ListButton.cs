@@ -101,6 +101,11 @@ namespace TeltaNix.Manager
             text.text = (index + 1).ToString();
          }
 
+         if (button != null)
+         {
+            button.interactable = true;
+         }
+
          switch (type)
          {
             case ButtonType.Done:
@@ -139,8 +144,7 @@ namespace TeltaNix.Manager
                      lockFlag.SetActive(true);
                   }
 
-                  // Only locked buttons are disabled, and nothing turns them back on, so pooled
-                  // buttons keep that state.
+                  // Only locked buttons are disabled.
                   if (button != null)
                   {
                      button.interactable = false;

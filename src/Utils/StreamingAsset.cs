@@ -23,6 +23,7 @@ namespace TeltaNix.Utils
                 WWW www = new WWW(filePath);
                 yield return www;
                 onRead(www.text);
+                www.Dispose();
             }
 
             else if (File.Exists(filePath))

@@ -130,7 +130,7 @@ namespace UnityEngine
     /// <summary>
     /// Reads a file:// or web address at once.
     /// </summary>
-    public class WWW
+    public class WWW : IDisposable
     {
         public readonly string text;
 
@@ -138,6 +138,13 @@ namespace UnityEngine
         {
             var uri = new Uri(url);
             text = uri.IsFile ? File.ReadAllText(uri.LocalPath) : new HttpClient().GetStringAsync(uri).Result;
+        }
+
+        /// <summary>
+        /// The text is read at once, so nothing is left to release.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 
