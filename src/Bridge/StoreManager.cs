@@ -31,9 +31,9 @@ namespace TeltaNix.Bridge
         private const string PURCHASE_SUCCESS_KEY = "PURCHASE_SUCCESS";
         private const string PURCHASE_FAILED_KEY = "PURCHASE_FAILED";
 
-        private const string RESTOSING_KEY = "RESTORE_IN";
-        private const string RESTOSE_SUCCESS_KEY = "RESTORE_SUCCESS";
-        private const string RESTOSE_FAILED_KEY = "RESTORE_FAILED";
+        private const string RESTORING_KEY = "RESTORE_IN";
+        private const string RESTORE_SUCCESS_KEY = "RESTORE_SUCCESS";
+        private const string RESTORE_FAILED_KEY = "RESTORE_FAILED";
 
         public void Initialize()
         {
@@ -68,7 +68,7 @@ namespace TeltaNix.Bridge
             return null;
         }
 
-        public bool IsBlacck()
+        public bool IsBlack()
         {
             var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             if (unityPlayer != null)
@@ -97,7 +97,7 @@ namespace TeltaNix.Bridge
             IAPProduct product = GetProduct(key);
             if (product == null) return;
 
-            if (!IsBlacck())
+            if (!IsBlack())
             {
                 maskButton.gameObject.SetActive(true);
                 maskButton.interactable = false;
@@ -134,7 +134,7 @@ namespace TeltaNix.Bridge
 
             maskButton.gameObject.SetActive(true);
             maskButton.interactable = false;
-            text.text = LocalizationManager.instance.GetLocalizedValue(RESTOSING_KEY);
+            text.text = LocalizationManager.instance.GetLocalizedValue(RESTORING_KEY);
         }
 
         public void OnTransactionUpdated(string message)
@@ -159,13 +159,13 @@ namespace TeltaNix.Bridge
             }
             else if (splits[0].CompareTo(RESTORE_SUCCEED) == 0)
             {
-                text.text = LocalizationManager.instance.GetLocalizedValue(RESTOSE_SUCCESS_KEY);
+                text.text = LocalizationManager.instance.GetLocalizedValue(RESTORE_SUCCESS_KEY);
 
                 if (iapResponse != null) iapResponse.OnIAPResponse(splits[1], true);
             }
             else if (splits[0].CompareTo(RESTORE_FAILED) == 0)
             {
-                text.text = LocalizationManager.instance.GetLocalizedValue(RESTOSE_FAILED_KEY);
+                text.text = LocalizationManager.instance.GetLocalizedValue(RESTORE_FAILED_KEY);
 
                 if (iapResponse != null) iapResponse.OnIAPResponse(splits[1], false);
             }
