@@ -21,8 +21,8 @@ namespace TeltaNix.Currency
         string lastSignin;
         string today;
 
-        const string SINGIN_HISTORY_KEY = "SINGIN_HISTORY_KEY";
-        const string LAST_SINGIN_DAY_KEY = "LAST_SINGIN_DAY_KEY";
+        const string SIGNIN_HISTORY_KEY = "SINGIN_HISTORY_KEY";
+        const string LAST_SIGNIN_DAY_KEY = "LAST_SINGIN_DAY_KEY";
         const string SIGNIN_NETWORK_ERROR = "SIGNIN_NETWORK_ERROR";
         const string SIGNIN_NETWORK_ERROR_CONFIRM = "SIGNIN_NETWORK_ERROR_CONFIRM";
         const string SIGNIN_NETWORK_ERROR_CANCEL = "SIGNIN_NETWORK_ERROR_CANCEL";
@@ -56,8 +56,7 @@ namespace TeltaNix.Currency
         public bool CanSign(string today)
         {
             RestoreHistory();
-            int aux = 0;
-            return CanSign(today, out aux);
+            return CanSign(today, out _);
         }
 
         bool CanSign(string today, out int current)
@@ -106,8 +105,8 @@ namespace TeltaNix.Currency
             }
             if (PlayerPrefsManager.instance != null)
             {
-                PlayerPrefsManager.instance.SetInt(SINGIN_HISTORY_KEY, signinCurrent);
-                PlayerPrefsManager.instance.SetString(LAST_SINGIN_DAY_KEY, today);
+                PlayerPrefsManager.instance.SetInt(SIGNIN_HISTORY_KEY, signinCurrent);
+                PlayerPrefsManager.instance.SetString(LAST_SIGNIN_DAY_KEY, today);
             }
             if (CurrencyManager.instance != null)
             {
@@ -136,8 +135,8 @@ namespace TeltaNix.Currency
         {
             if (PlayerPrefsManager.instance != null)
             {
-                signinHistory = PlayerPrefsManager.instance.GetInt(SINGIN_HISTORY_KEY, -1);
-                lastSignin = PlayerPrefsManager.instance.GetString(LAST_SINGIN_DAY_KEY, string.Empty);
+                signinHistory = PlayerPrefsManager.instance.GetInt(SIGNIN_HISTORY_KEY, -1);
+                lastSignin = PlayerPrefsManager.instance.GetString(LAST_SIGNIN_DAY_KEY, string.Empty);
             }
         }
 
