@@ -79,7 +79,7 @@ namespace TeltaNix.Manager
       {
          isReady = false;
 
-         string filePath = System.IO.Path.Combine(Application.streamingAssetsPath, current.configFile);
+         string filePath = Path.Combine(Application.streamingAssetsPath, current.configFile);
          string fileData = string.Empty;
          // Platforms whose streaming assets live at a URL, e.g. inside an Android package, can't
          // be read with File.
@@ -138,7 +138,7 @@ namespace TeltaNix.Manager
          return index >= current.itemCount;
       }
 
-      public virtual void ShowPurhasePrompt()
+      public virtual void ShowPurchasePrompt()
       {
          if (WindowManager.instance != null && CurrencyManager.instance != null)
          {
@@ -210,9 +210,9 @@ namespace TeltaNix.Manager
       /// The product name is not checked, so any successful purchase unlocks the current category's
       /// next paid stage.
       /// </summary>
-      public void OnIAPResponse(string product, bool flag)
+      public void OnIAPResponse(string product, bool success)
       {
-         if (flag)
+         if (success)
          {
             current.UpdatePurchaseProgress();
             FlowManager.instance.ShowList();

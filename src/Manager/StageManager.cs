@@ -46,7 +46,7 @@ namespace TeltaNix.Manager
          if (CategoryLibrary.instance.current.IsPurchaseStage(stage))
          {
             FlowManager.instance.LeaveStage(false);
-            CategoryLibrary.instance.ShowPurhasePrompt();
+            CategoryLibrary.instance.ShowPurchasePrompt();
             return false;
          }
 
