@@ -10,7 +10,7 @@ namespace TeltaNix.Manager
       /// <summary>
       /// Time spent to be calculated as award.
       /// </summary>
-      public float timeElasped;
+      public float timeElapsed;
 
       public int stageAward;
 
@@ -21,7 +21,7 @@ namespace TeltaNix.Manager
       
       public void Reset()
       {
-         timeElasped = 0;
+         timeElapsed = 0;
          stageAward = 0;
       }
    }

@@ -74,7 +74,7 @@ namespace TeltaNix.Manager
       {
          if (gameData != null && !gameOver)
          {
-            gameData.timeElasped += Time.deltaTime;
+            gameData.timeElapsed += Time.deltaTime;
          }
       }
 
