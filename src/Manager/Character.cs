@@ -1,4 +1,5 @@
 using UnityEngine;
+using TeltaNix.Utils;
 
 namespace TeltaNix.Manager
 {
@@ -24,9 +25,9 @@ namespace TeltaNix.Manager
             // The preference key is the character key followed by "_ACTIVE"; missing preferences
             // read as inactive.
             string key = string.Format("{0:G}_ACTIVE", characterPrefKey);
-            if (Utils.Singleton<Utils.PlayerPrefsManager>.instance != null)
+            if (PlayerPrefsManager.instance != null)
             {
-                return Utils.Singleton<Utils.PlayerPrefsManager>.instance.GetInt(key, 0) == 0? false : true;
+                return PlayerPrefsManager.instance.GetInt(key, 0) != 0;
             }
 
             return false;
@@ -35,10 +36,10 @@ namespace TeltaNix.Manager
         public void SetActive(bool active)
         {
             string key = string.Format("{0:G}_ACTIVE", characterPrefKey);
-            if (Utils.Singleton<Utils.PlayerPrefsManager>.instance != null)
+            if (PlayerPrefsManager.instance != null)
             {
                 // Stored as 1 or 0 because preferences have no bool type.
-                Utils.Singleton<Utils.PlayerPrefsManager>.instance.SetInt(key, active? 1 : 0);
+                PlayerPrefsManager.instance.SetInt(key, active? 1 : 0);
             }
         }
     }

@@ -14,12 +14,9 @@ namespace TeltaNix.Manager
         public Character[] characters;
 
         /// <summary>
-        /// The attribute is written before the doc comment, so that comment is not attached.
-        /// </summary>
-        [HideInInspector]
-        /// <summary>
         /// Current character.
         /// </summary>
+        [HideInInspector]
         public Character currentCharacter;
 
         /// <summary>

@@ -82,7 +82,6 @@ namespace TeltaNix.Manager
             // Blocks prev and next while the view is refreshed; the whole refresh runs in one
             // frame.
             loading = true;
-            int counter = CharacterLibrary.instance.currentIndex;
 
             characterName.text = character.characterName;
 
