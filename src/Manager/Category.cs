@@ -219,7 +219,7 @@ namespace TeltaNix.Manager
 
          else
          {
-            Debug.Log("[Category.IsPurchaseStage] Utils.PlayerPrefsManager.instance is null.");
+            Debug.Log("[Category.UpdatePurchaseProgress] Utils.PlayerPrefsManager.instance is null.");
             return;
          }
       }
