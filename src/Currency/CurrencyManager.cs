@@ -58,7 +58,7 @@ namespace TeltaNix.Currency
 
         const string BALANCE_KEY = "CURRENCY_BALANCE";
         const string NEWBIE_GIFT_KEY = "NEWBIE_GIFT_CLAIMED";
-        const int ROLLING_FRAMES = 15;
+        public const int ROLLING_FRAMES = 15;
 
         protected override void Awake()
         {

@@ -113,7 +113,7 @@ namespace TeltaNix.Currency
             }
             if (CurrencyManager.instance != null)
             {
-                CurrencyManager.instance.Earn(100, false, 15);
+                CurrencyManager.instance.Earn(100, false, CurrencyManager.ROLLING_FRAMES);
                 CurrencyManager.instance.CloseNewbieGift();
             }
             if (StoreManager.instance != null)

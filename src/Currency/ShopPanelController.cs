@@ -80,7 +80,7 @@ namespace TeltaNix.Currency
                 {
                     if (CurrencyManager.instance != null)
                     {
-                        CurrencyManager.instance.Earn(CurrencyManager.instance.freeCoinAmount, false, 15);
+                        CurrencyManager.instance.Earn(CurrencyManager.instance.freeCoinAmount, false, CurrencyManager.ROLLING_FRAMES);
                     }
                 }
             }

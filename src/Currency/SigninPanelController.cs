@@ -110,7 +110,7 @@ namespace TeltaNix.Currency
             }
             if (CurrencyManager.instance != null)
             {
-                CurrencyManager.instance.Earn(dailyControllers[signinCurrent].award, true, 15);
+                CurrencyManager.instance.Earn(dailyControllers[signinCurrent].award, true, CurrencyManager.ROLLING_FRAMES);
             }
             if (Notifier.Notify != null)
             {

@@ -126,7 +126,7 @@ namespace TeltaNix.Manager
             }
 
             // Every time the panel is left, 100 coins are granted.
-            CurrencyManager.instance.Earn(100, true, 15);
+            CurrencyManager.instance.Earn(100, true, CurrencyManager.ROLLING_FRAMES);
         }
     }
 }

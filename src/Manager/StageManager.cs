@@ -109,7 +109,7 @@ namespace TeltaNix.Manager
             gameData.stageAward = current.stageAward;
             if (CurrencyManager.instance != null)
             {
-               CurrencyManager.instance.Earn(gameData.stageAward, false, 15);
+               CurrencyManager.instance.Earn(gameData.stageAward, false, CurrencyManager.ROLLING_FRAMES);
             }
          }
 
