@@ -5,6 +5,6 @@ namespace TeltaNix.Bridge
     /// </summary>
     public interface IAPResponse
     {
-        void OnIAPResponse(string product, bool success);
+        void OnIAPResponse(string product, bool flag);
     }
 }

@@ -210,9 +210,9 @@ namespace TeltaNix.Manager
       /// The product name is not checked, so any successful purchase unlocks the current category's
       /// next paid stage.
       /// </summary>
-      public void OnIAPResponse(string product, bool success)
+      public void OnIAPResponse(string product, bool flag)
       {
-         if (success)
+         if (flag)
          {
             current.UpdatePurchaseProgress();
             FlowManager.instance.ShowList();
